@@ -31,8 +31,8 @@ namespace Assets.Scripts.UI.PopUp
         {
             base.OnFormShow(param);
             BoxID = (int)param[0];
-            // When no type is passed, the value from the last show stays in place, as it is a
-            // field.
+            // When no type is passed, the box is a task box.
+            boxRewardType = BoxRewardType.TaskBox;
             if (param.Length > 1)
             {
                 boxRewardType = (BoxRewardType)param[1];

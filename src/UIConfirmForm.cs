@@ -52,9 +52,7 @@ namespace Assets.Scripts.UI.PopUp
                 SingleConfirmText.text = GameConst.StringConfirm;
                 ConfirmAction = param[1] as System.Action;
                 ConfirmAction += CloseForm;
-                // Uses += where the other branches assign, so a close callback left from an
-                // earlier show that was not cleared is kept and also runs.
-                CloseAction += param[2] as System.Action;
+                CloseAction = param[2] as System.Action;
             }
             for (int i = 0; i < SingleConfirmGameObjects.Length; i++)
             {

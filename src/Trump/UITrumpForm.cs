@@ -482,7 +482,7 @@ namespace Assets.Scripts.UI.PopUp.Trump
                 }
             }
             // add rest tl items
-            for (int i = _currentData.ActiveResonanceKeys.Count; i < _trumpLinkItems.Count; i++)
+            for (int i = _currentData.ActiveResonanceKeys.Count; i < needed; i++)
             {
                 TrumpLinkItem li = _trumpLinkItems[i];
                 if (li != null)

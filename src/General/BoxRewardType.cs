@@ -1,0 +1,8 @@
+namespace Assets.Scripts.General
+{
+    public enum BoxRewardType
+    {
+        TaskBox,
+        ServerArenaBox,
+    }
+}
