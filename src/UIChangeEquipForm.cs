@@ -158,6 +158,7 @@ namespace Assets.Scripts.UI.PopUp
                 if (_currentPage == 1)
                 {
                     startIndex = 1;
+                    _equipmentBars[0].gameObject.SetActive(true);
                     _equipmentBars[0].Init(_equipmentSlot.EquipedEquipment, true);
                 }
             }

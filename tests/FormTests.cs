@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Assets.Scripts.Core.Data;
 using Assets.Scripts.Core.Items;
 using Assets.Scripts.Core.Manager;
@@ -75,10 +77,10 @@ namespace Tests
             Objects(id, name)[index].GetComponent<Toggle>().isOn = true;
         }
 
-        private static void ShowEquip(Occupation occupation)
+        private static void ShowEquip(Occupation occupation, EquipmentType type = EquipmentType.Weapon)
         {
             EquipmentIcon icon = new GameObject("Icon").AddComponent<EquipmentIcon>();
-            icon.Slot = PlayerController.Instance.GetPlayer(occupation).RoleData.EquipmentSlots[0];
+            icon.Slot = PlayerController.Instance.GetPlayer(occupation).RoleData.EquipmentSlots[(int)type];
             Manager.ShowForm(Equip, icon);
         }
 
@@ -154,6 +156,7 @@ namespace Tests
         [Fact]
         public void ChangeEquipPagesAndEquipsThroughServer()
         {
+            ShowEquip(Occupation.Warrior, EquipmentType.Armor);
             ShowEquip(Occupation.Warrior);
             Assert.Equal(new[] { "1/2" }, Texts(Equip, "PageText"));
             Assert.Equal(new[] { "Bronze Sword  100", "Iron Sword  150", "Rusty Blade  80", "Steel Sword  220" }, Texts(Equip, "_info"));
@@ -202,7 +205,7 @@ namespace Tests
             Assert.Equal(new[] { "Aegis", "Phoenix Feather" }, Names(Trump, "_invincibleTrump").Concat(Names(Trump, "_riviveTrump")));
             Assert.Equal(new[] { "Storm Pact", "Guardian Pact", "Legend Pact" }, Names(Trump, "_trumpListParent"));
             Toggle(Trump, "listToggle");
-            Assert.Equal(new[] { "Fire Orb", "Iron Seal", "Aegis", "Wind Bell", "Phoenix Feather" }, Names(Trump, "trumpItemParent"));
+            Assert.Equal(new[] { "Fire Orb", "Iron Seal", "Aegis", "Wind Bell", "Phoenix Feather", "Dragon Crest" }, Names(Trump, "trumpItemParent"));
             Click(Trump, "Close");
             Assert.Null(Manager.GetShowForm(UIFormId.UIRoleSelectBar));
         }
@@ -210,8 +213,10 @@ namespace Tests
         [Fact]
         public void TrumpFormRebuildsPagesForChosenRole()
         {
-            Manager.ShowForm(Trump);
-            Toggle(Trump, "linkToggle");
+            // Dropped from the manager, so this is the form's first show, as on a fresh start.
+            ((Dictionary<UIFormId, BaseForm>)typeof(UIManager).GetField("_forms", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Manager)).Remove(Trump);
+            Manager.ShowForm(Trump, 2);
+            Assert.Equal(new[] { "Storm Pact", "Guardian Pact", "Legend Pact" }, Names(Trump, "trumpLinkParent"));
             Toggle(UIFormId.UIRoleSelectBar, "_heads", 1);
             Assert.Equal(new[] { "Arcane Pact", "Ward Pact" }, Names(Trump, "trumpLinkParent"));
             Assert.Equal("Frost Gem", Names(Trump, "trumpItemParent")[0]);

@@ -205,10 +205,17 @@ namespace Assets.Scripts.UI.PopUp.Trump
 
         private void ShowFormPage(int page)
         {
-            // Reuses the discover path to refresh for the current role, then adds back the handler
-            // that OnFormHide removed.
-            OnFormDiscover();
-            _roleSelectBar.OnSelectRoleChange += OnHeadToggleChange;
+            // The first show does the full setup; later ones reuse the discover path to refresh for
+            // the current role, then add back the handler that OnFormHide removed.
+            if (_roleSelectBar == null)
+            {
+                ShowForm();
+            }
+            else
+            {
+                OnFormDiscover();
+                _roleSelectBar.OnSelectRoleChange += OnHeadToggleChange;
+            }
             switch (page)
             {
                 case 1:
@@ -363,7 +370,7 @@ namespace Assets.Scripts.UI.PopUp.Trump
 
             // First fill: treasures the role has get InitOpen with their level, star and item
             // amount; all others get InitClose.
-            for (int i = 0; i < trumpItemParent.childCount; i++)
+            for (int i = 0; i < currentRoleTrumpConfig.Count; i++)
             {
                 TrumpItem ti = _trumpItems[i];
                 if (ti != null)
