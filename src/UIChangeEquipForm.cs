@@ -30,7 +30,7 @@ namespace Assets.Scripts.UI.PopUp
         private List<EquipmentBar> _equipmentBars;
         private EquipmentSlot _equipmentSlot;
         private EquipmentIcon _slotIcon;
-        private List<Equipment> _equimList;
+        private List<Equipment> _equipmentList;
         private Equipment _tempEquipment;
 
         public override void Init()
@@ -43,7 +43,7 @@ namespace Assets.Scripts.UI.PopUp
             {
                 _equipmentBars.Add(Instantiate(EquipmentBar, BarParenTransform));
             }
-            _equimList = new List<Equipment>();
+            _equipmentList = new List<Equipment>();
         }
         public override void OnFormShow(params object[] param)
         {
@@ -56,16 +56,16 @@ namespace Assets.Scripts.UI.PopUp
                 _equipmentSlot = _slotIcon.Slot;
             }
             _currentPage = 1;
-            _equimList.Clear();
+            _equipmentList.Clear();
             List<Equipment> list = InventoryManager.Instance.GetEquipments(_equipmentSlot.SlotOccupation, _equipmentSlot.GetEquipmentType());
             for (int i = 0; i < list.Count; i++)
             {
                 if (list[i].CanEquip())
                 {
-                    _equimList.Add(list[i]);
+                    _equipmentList.Add(list[i]);
                 }
             }
-            int count = _equimList.Count;
+            int count = _equipmentList.Count;
             // Rounds up to whole pages of 4 and counts the current equipment as one more entry: 5
             // items and a filled slot give (5+4)/4 = 2 pages; 4 items and an empty slot give
             // (4+3)/4 = 1.
@@ -146,7 +146,7 @@ namespace Assets.Scripts.UI.PopUp
         {
             //当前页下标偏移量
             int firstIndex = (_currentPage - 1) * 4;
-            int count = _equimList.Count;
+            int count = _equipmentList.Count;
             int itemIndex = 0;
             int startIndex = 0;
             //是否有装备
@@ -159,7 +159,7 @@ namespace Assets.Scripts.UI.PopUp
                 {
                     startIndex = 1;
                     _equipmentBars[0].gameObject.SetActive(true);
-                    _equipmentBars[0].Init(_equipmentSlot.EquipedEquipment, true);
+                    _equipmentBars[0].Init(_equipmentSlot.EquippedEquipment, true);
                 }
             }
             for (int i = startIndex; i < 4; i++)
@@ -180,7 +180,7 @@ namespace Assets.Scripts.UI.PopUp
                     }
                     // Shown as an upgrade when the slot is empty or the slot reports this item as
                     // better.
-                    _equipmentBars[i].Init(_equimList[itemIndex], false, !_equipmentSlot.HasEquipment() || _equipmentSlot.IsBetterEquipmentInSlot(_equimList[itemIndex]));
+                    _equipmentBars[i].Init(_equipmentList[itemIndex], false, !_equipmentSlot.HasEquipment() || _equipmentSlot.IsBetterEquipmentInSlot(_equipmentList[itemIndex]));
                 }
             }
         }

@@ -167,10 +167,10 @@ namespace Tests
             Click(Equip, "Left");
             Press(Equip, "_changeButton", 2);
             Assert.Null(Manager.GetShowForm(Equip));
-            Assert.Equal("Steel Sword", WarriorWeapon.EquipedEquipment.Name);
+            Assert.Equal("Steel Sword", WarriorWeapon.EquippedEquipment.Name);
             Assert.False(MonoBehaviourSingleton<RedTipControl>.Instance.RedDots[RedDotType.ShopRed]);
             DataManager.Instance.Login();
-            Assert.Equal("Steel Sword", WarriorWeapon.EquipedEquipment.Name);
+            Assert.Equal("Steel Sword", WarriorWeapon.EquippedEquipment.Name);
         }
 
         [Fact]
@@ -188,11 +188,11 @@ namespace Tests
             Server.Restart();
             Press(Equip, "_changeButton", 0);
             Assert.Equal(new[] { ErrorCode.TIP_SESSION_INVALID }, Texts(Confirm, "DescribeText"));
-            Assert.Equal("Bronze Sword", WarriorWeapon.EquipedEquipment.Name);
+            Assert.Equal("Bronze Sword", WarriorWeapon.EquippedEquipment.Name);
             Click(Confirm, "Confirm");
             ShowEquip(Occupation.Warrior);
             Press(Equip, "_changeButton", 0);
-            Assert.Equal("Iron Sword", WarriorWeapon.EquipedEquipment.Name);
+            Assert.Equal("Iron Sword", WarriorWeapon.EquippedEquipment.Name);
         }
 
         [Fact]
@@ -239,7 +239,7 @@ namespace Tests
             Assert.True(warrior.CanUpgradeStarTreasure(101));
             warrior.ActiveTreasureStar[101] = 5;
             Assert.False(warrior.CanUpgradeStarTreasure(101));
-            Assert.Equal(300, GradeManager.GradeCombatArritbute(warrior.GetActiveTreasureAttribute(104)));
+            Assert.Equal(300, GradeManager.GradeCombatAttribute(warrior.GetActiveTreasureAttribute(104)));
             Assert.Equal(new[] { 1003 }, warrior.ResonanceKeys);
         }
     }

@@ -12,10 +12,10 @@ namespace Assets.Scripts.General
         /// <summary>
         /// {0} role name, {1} combat score
         /// </summary>
-        public const string StringSummaryTittle = "{0}  Combat {1}";
+        public const string StringSummaryTitle = "{0}  Combat {1}";
         /// <summary>
         /// {0} role name
         /// </summary>
-        public const string StringAttributeTittle = "{0} treasure attributes";
+        public const string StringAttributeTitle = "{0} treasure attributes";
     }
 }

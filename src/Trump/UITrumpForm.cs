@@ -288,10 +288,10 @@ namespace Assets.Scripts.UI.PopUp.Trump
         {
             _scroll.verticalNormalizedPosition = 1;
             InitTrumpTotalAttribute();
-            summaryTittle.text = string.Format(GameConst.StringSummaryTittle
+            summaryTittle.text = string.Format(GameConst.StringSummaryTitle
                 , RoleClassConfig.Get((int)_currentData.RoleOccupation).Name,
-                GradeManager.GradeCombatArritbute(_currentData.SuperTreasureAttribute));
-            attributeTittle.text = string.Format(GameConst.StringAttributeTittle, RoleClassConfig.Get((int)_currentData.RoleOccupation).Name);
+                GradeManager.GradeCombatAttribute(_currentData.SuperTreasureAttribute));
+            attributeTittle.text = string.Format(GameConst.StringAttributeTitle, RoleClassConfig.Get((int)_currentData.RoleOccupation).Name);
             trumpNum.text = _currentData.GetActiveTreasureAmount().ToString();
             trumpSkillNum.text = _currentData.GetActiveTreasureSkillAmount().ToString();
             trumpLinkNum.text = _currentData.GetActiveTreasureResonanceAmount().ToString();

@@ -33,7 +33,7 @@ namespace Assets.Scripts.Core.Data
             {
                 SlotOccupation = RoleOccupation,
                 Type = type,
-                EquipedEquipment = equips.Find(equipment => equipment.Type == type),
+                EquippedEquipment = equips.Find(equipment => equipment.Type == type),
             }).ToArray();
             foreach (JsonData treasure in data["Treasures"])
             {

@@ -11,7 +11,7 @@ namespace Assets.Scripts.Core.Items
     {
         public Occupation SlotOccupation;
         public EquipmentType Type;
-        public Equipment EquipedEquipment;
+        public Equipment EquippedEquipment;
 
         public EquipmentType GetEquipmentType()
         {
@@ -20,12 +20,12 @@ namespace Assets.Scripts.Core.Items
 
         public bool HasEquipment()
         {
-            return EquipedEquipment != null;
+            return EquippedEquipment != null;
         }
 
         public bool IsBetterEquipmentInSlot(Equipment equipment)
         {
-            return equipment.Score > EquipedEquipment.Score;
+            return equipment.Score > EquippedEquipment.Score;
         }
 
         /// <summary>
@@ -37,9 +37,9 @@ namespace Assets.Scripts.Core.Items
             bag.Remove(equipment);
             if (HasEquipment())
             {
-                bag.Add(EquipedEquipment);
+                bag.Add(EquippedEquipment);
             }
-            EquipedEquipment = equipment;
+            EquippedEquipment = equipment;
         }
     }
 }

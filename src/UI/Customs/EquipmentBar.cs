@@ -25,13 +25,13 @@ namespace Assets.Scripts.UI.Customs
             _changeButton.onClick.AddListener(() => ((UIChangeEquipForm)MonoBehaviourSingleton<UIManager>.Instance.GetForm(UIFormId.UIChangeEquipForm)).ChangeEquip(_equipment));
         }
 
-        public void Init(Equipment equipment, bool isEquiped, bool isBetter = false)
+        public void Init(Equipment equipment, bool isEquipped, bool isBetter = false)
         {
             _equipment = equipment;
             _info.text = equipment.Name + "  " + equipment.Score;
-            _equipedMark.SetActive(isEquiped);
+            _equipedMark.SetActive(isEquipped);
             _betterMark.SetActive(isBetter);
-            _changeButton.gameObject.SetActive(!isEquiped);
+            _changeButton.gameObject.SetActive(!isEquipped);
             _icon.SetActive(true);
         }
 

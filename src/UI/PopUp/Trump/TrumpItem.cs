@@ -16,7 +16,7 @@ namespace Assets.Scripts.UI.PopUp.Trump
 
         public void InitOpen(TrumpConfig config, TreasureAttribute attribute, byte level, byte star, int itemAmount, RoleData roleData)
         {
-            FightScore = GradeManager.GradeCombatArritbute(attribute);
+            FightScore = GradeManager.GradeCombatAttribute(attribute);
             CanActive = false;
             Init(config, true, "Lv." + level + "  Star " + star + "  Items " + itemAmount + "  Combat " + FightScore);
         }
