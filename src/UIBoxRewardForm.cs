@@ -15,8 +15,6 @@ namespace Assets.Scripts.UI.PopUp
     /// </summary>
     public class UIBoxRewardForm : BaseForm
     {
-        private TaskActiveConfig taskActiveConfig;
-        private PeakArenaChestConfig peakArenaChestConfig;
         private int[] BoxData;
         private int BoxID;
         private BoxRewardType boxRewardType;
@@ -48,16 +46,14 @@ namespace Assets.Scripts.UI.PopUp
             switch (boxRewardType)
             {
                 case BoxRewardType.TaskBox:
-                    taskActiveConfig = TaskActiveConfig.Get(BoxID);
-                    BoxData = taskActiveConfig.Reward;
+                    BoxData = TaskActiveConfig.Get(BoxID).Reward;
                     titleText.text = GameConst.StringTaskRewardText;
                     break;
                 case BoxRewardType.ServerArenaBox:
         
                     // Arena chest ids are stored with an offset of 100 from the box id passed in,
                     // so box 3 reads chest 103.
-                    peakArenaChestConfig = PeakArenaChestConfig.Get(BoxID + 100); 
-                    BoxData = peakArenaChestConfig.ItemList;
+                    BoxData = PeakArenaChestConfig.Get(BoxID + 100).ItemList;
                     titleText.text = GameConst.StringArenaRewardText;
 
                     break;

@@ -65,11 +65,10 @@ namespace Assets.Scripts.UI.PopUp
                     _equipmentList.Add(list[i]);
                 }
             }
-            int count = _equipmentList.Count;
             // Rounds up to whole pages of 4 and counts the current equipment as one more entry: 5
             // items and a filled slot give (5+4)/4 = 2 pages; 4 items and an empty slot give
             // (4+3)/4 = 1.
-            _pageNum = (count + (_equipmentSlot.HasEquipment() ? 4 : 3)) / 4;
+            _pageNum = (_equipmentList.Count + (_equipmentSlot.HasEquipment() ? 4 : 3)) / 4;
             if (_pageNum > 1)
             {
                 ActivePageGameObjects(true);

@@ -348,7 +348,7 @@ namespace Assets.Scripts.UI.PopUp.Trump
         {
             // Keeps only the treasures whose Class matches the current role's occupation.
             TrumpConfig[] trumpConfigs = TrumpConfig.GetValues();
-            List<TrumpConfig> currentRoleTrumpConfig = new List<TrumpConfig>(); ;
+            List<TrumpConfig> currentRoleTrumpConfig = new List<TrumpConfig>();
             for (int i = 0; i < trumpConfigs.Length; i++)
             {
                 if (trumpConfigs[i].Class == (int)_currentData.RoleOccupation)
